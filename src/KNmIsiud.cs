@@ -1,0 +1,523 @@
+using System;
+using System.Runtime.InteropServices;
+using System.ServiceModel;
+
+using KactusDiscovery;
+
+using KNmIsiudBD;
+using KNmIsiudBD.ServiceReference;
+
+namespace KNmIsiudBD
+{
+	/// <summary>
+	/// 
+	/// KNmIsiudBD.KNmIsiud
+	/// 
+	/// Interfaz para conexion con Capa FrontEnd para invocar el WCF
+	/// </summary>
+	[ClassInterface(ClassInterfaceType.AutoDual), ComVisible(true), Guid("6AF281E1-0013-43C4-98F0-F07B0BE8DB44"), ProgId("KNmIsiudBD.KNmIsiud")]
+	public class KNmIsiud : IKNmIsiud, Midas.IAppServer, IDisposable
+	{
+		/// <summary>
+		/// This text is shown in place of the exception's own message for timeouts and for
+		/// communication failures that are not retried.
+		/// </summary>
+		string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+		IAppServerWcf com;
+
+		object g_data_in;
+		object g_data_out;
+		string g_Txterror;
+
+		string g_valueA;
+		string g_valueB;
+
+
+		/// <summary>
+		/// Rebuilds the channel from the last Set_Appserver values and replays the last
+		/// ProgramLogin input. Both must have been called before, or the replay works from null
+		/// values. Only a login result of 1 raises an error, with the server's text.
+		/// </summary>
+		private void InicializaServer()
+		{
+			this.Set_Appserver(this.g_valueA, this.g_valueB);
+			if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1) {
+				throw new COMException(this.g_Txterror);
+			}
+		}
+		public void Set_Appserver(string valueA, string valueB)
+		{
+			this.g_valueA = valueA;
+			this.g_valueB = valueB;
+
+			// Each call replaces the channel used by every later request, and the session starts
+			// anew under SessionMode.Required.
+			this.com = new ServiceWrapper<IAppServerWcf>(valueA, valueB).Channel;
+		}
+
+
+
+		/// <summary>
+		/// IAppServer.AS_ApplyUpdates(String, Object, Integer, Integer, Object)
+		/// </summary>
+		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
+		{
+			object marathonResult;
+			try {
+				// A CommunicationException or TimeoutException gets one reconnect and one retry.
+				// Anything the retry throws reaches the caller without conversion to COMException.
+				marathonResult = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				// A null result becomes DBNull, so the COM caller receives a Null variant.
+				if (((marathonResult == null))) {
+					return System.DBNull.Value;
+				} else {
+					return (marathonResult);
+				}
+
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				this.InicializaServer();
+				marathonResult = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				if (((marathonResult == null))) {
+					return System.DBNull.Value;
+				} else {
+					return (marathonResult);
+				}
+			} catch (System.TimeoutException exTime) {
+				this.InicializaServer();
+				marathonResult = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				if (((marathonResult == null))) {
+					return System.DBNull.Value;
+				} else {
+					return (marathonResult);
+				}
+			} catch (System.Exception ex) {
+				// The type name and the message are joined with no space, for example
+				// "System.InvalidOperationExceptionBad state".
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// IAppServer.AS_GetRecords(String, Integer, Integer, Integer, String, Object, Object)
+		/// </summary>
+		public object AS_GetRecords(string ProviderName, int Count, out int RecsOut, int Options, string CommandText, ref object Params, ref object OwnerData)
+		{
+			// A null CommandText is sent as "".
+			if (CommandText == null) {
+				CommandText = "";
+			}
+			// DBNull becomes "", and then below it is wrapped as a one-element array: DBNull gives
+			// {""} and 5 gives {5}. Only an object[] is passed through as is.
+			if (Params is DBNull) {
+				Params = "";
+			}
+
+			object[] arrayParams;
+			if ((Params is object[]) && !(Params is DBNull)) {
+				arrayParams = (object[])Params;
+			} else {
+				arrayParams = new object[1];
+				arrayParams[0] = Params;
+			}
+
+			object marathonResult;
+			try {
+				marathonResult = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
+				// Params is reset to "" on every success path. Whatever the service wrote back
+				// into arrayParams is not returned to the caller.
+				Params = "";
+				return (marathonResult);
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				this.InicializaServer();
+				marathonResult = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
+				Params = "";
+				return (marathonResult);
+			} catch (System.TimeoutException exTime) {
+				this.InicializaServer();
+				marathonResult = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
+				Params = "";
+				return (marathonResult);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+
+		}
+
+
+
+		/// <summary>
+		/// IAppServer.AS_DataRequest(String, Object)
+		/// </summary>
+		public object AS_DataRequest(string ProviderName, object Data)
+		{
+			object[] Params;
+			// Any value that is not DBNull must be an object[]. The cast runs outside the try, so
+			// a bad type escapes as InvalidCastException, not COMException.
+			if (!(Data is DBNull)) {
+				Params = (object[])Data;
+			} else {
+				Params = new object[1];
+				Params[0] = "";
+			}
+
+			try {
+				return (this.com.AS_DataRequest(ProviderName, Params));
+
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				this.InicializaServer();
+				// Only a communication failure is retried here. A timeout goes straight to the
+				// caller with the inactivity text.
+				return (this.com.AS_DataRequest(ProviderName, Params));
+			} catch (System.TimeoutException exTime) {
+				// On a timeout the caller sees the exception type name joined to Message, with no
+				// separator.
+				throw new COMException(exTime.GetType().FullName + Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// IAppServer.AS_GetProviderNames() 
+		/// </summary>
+		public object AS_GetProviderNames()
+		{
+			try {
+				return (this.com.AS_GetProviderNames());
+
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				this.InicializaServer();
+				return (this.com.AS_GetProviderNames());
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// IAppServer.AS_GetParams
+		/// </summary>
+		public object AS_GetParams(string ProviderName, ref object OwnerData)
+		{
+			try {
+				return (this.com.AS_GetParams(ProviderName, ref OwnerData));
+
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				this.InicializaServer();
+				return (this.com.AS_GetParams(ProviderName, ref OwnerData));
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+
+		}
+
+
+
+		/// <summary>
+		/// IAppServer.AS_RowRequest
+		/// </summary>
+		public object AS_RowRequest(string ProviderName, object Row, int RequestType, ref object OwnerData)
+		{
+			try {
+				return (this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData));
+
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				this.InicializaServer();
+				return (this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData));
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// IAppServer.AS_Execute
+		/// </summary>
+		public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
+		{
+			try {
+				// This call has no reconnect, because even a communication failure becomes a
+				// COMException at once.
+				this.com.AS_Execute(ProviderName, CommandText, ref Params, ref OwnerData);
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				throw new COMException(exComm.Message);
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+		}
+
+		/// <summary>
+		/// 
+		/// Autentificacio del Usuario
+		/// 
+		/// </summary>
+		public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
+		{
+
+			//Desde esta capa se prepara para llamar el produccion del WCF
+			try {
+				// Stored before the cast so InicializaServer can replay this exact login after a
+				// reconnect. It is kept even when the cast below fails.
+				this.g_data_in = p_data_in;
+				var arg_pData_in_1 = (object[])p_data_in;
+				object[] arg_pData_out_2;
+				int marathonResult = this.com.ProgramLogin(arg_pData_in_1, out arg_pData_out_2, out p_txtError);
+				p_data_out = arg_pData_out_2;
+				return marathonResult;
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				// Communication and timeout failures come back as result 0 with the message
+				// instead of an exception. InicializaServer tests only for 1, so a failed replay
+				// still lets the retry go ahead.
+				p_data_out = (int)0;
+				p_txtError = exComm.Message;
+				return 0;
+			} catch (System.TimeoutException exTime) {
+				p_data_out = (int)0;
+				p_txtError = exTime.Message;
+				return 0;
+			} catch (System.Exception ex) {
+				throw new COMException(ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// A DBNull input is sent as {""}. Any other input must be an object[] cast outside the
+		/// try, so a bad type escapes unconverted.
+		/// </summary>
+		public int Generic(object pDataIN, out object pDataOUT)
+		{
+			object[] arrDataIN;
+			if ((pDataIN is DBNull)) {
+				arrDataIN = new object[1];
+				arrDataIN[0] = "";
+			} else {
+				arrDataIN = (object[])pDataIN;
+			}
+
+			try {
+				object[] arg_pDataOUT_1;
+				int marathonResult = this.com.Generic(arrDataIN, out arg_pDataOUT_1);
+				pDataOUT = arg_pDataOUT_1;
+				return marathonResult;
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				// No retry here. A communication failure is reported with the inactivity text.
+				throw new COMException(exComm.GetType().FullName + Message);
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// 
+		/// Busca la fecha del servidor
+		/// 
+		/// </summary>
+		public System.DateTime BuscarFechaServidor()
+		{
+			//Desde esta capa se prepara para llamar el produccion del WCF
+			try {
+				System.DateTime marathonResult = this.com.BuscarFechaServidor();
+				return marathonResult;
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				// These wrappers never reconnect. Communication and timeout failures always raise
+				// the inactivity text after the type name and two spaces.
+				throw new COMException(exComm.GetType().FullName + "  " + this.Message);
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + "  " + this.Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// 
+		/// actualiza Salidas 
+		/// 
+		/// </summary>
+		public void ActualizarSalidas(string pStCodProg)
+		{
+			try {
+				this.com.ActualizarSalidas(pStCodProg);
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				throw new COMException(exComm.GetType().FullName + "  " + this.Message);
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + "  " + this.Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+			}
+
+		}
+
+
+		public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
+		{
+			try {
+				var arg_pArrPrograma_1 = (object[])pArrPrograma;
+				object[] arg_pDataOUT_2;
+				this.com.BuscarPathProgramaArreglo(arg_pArrPrograma_1, pStParams, pStTipUsua, pStCodUsua, out arg_pDataOUT_2);
+				pDataOUT = arg_pDataOUT_2;
+
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				throw new COMException(exComm.GetType().FullName + "  " + this.Message);
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + "  " + this.Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// 
+		/// Captura Datos ya Sea RMT CxP de Ordenes (Contratista ODT)
+		/// 
+		/// </summary>
+		public int GenerarRMT(object pDataIN)
+		{
+			// The input must be an object[]. A bad type is reported as a COMException carrying the
+			// cast exception's type name.
+			try {
+				var arg_pDataIN_1 = (object[])pDataIN;
+				int marathonResult = this.com.GenerarRMT(arg_pDataIN_1);
+				return marathonResult;
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				throw new COMException(exComm.GetType().FullName + "  " + this.Message);
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + "  " + this.Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+			}
+
+		}
+
+
+		/// <summary>
+		/// 
+		/// Asigna Masivamente Los Empleados a Una Empresa
+		/// 
+		/// </summary>
+		public void AsignaEmpresa(object pDataIN)
+		{
+			try {
+				var arg_pDataIN_1 = (object[])pDataIN;
+				this.com.AsignaEmpresa(arg_pDataIN_1);
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				throw new COMException(exComm.GetType().FullName + "  " + this.Message);
+			} catch (System.TimeoutException exTime) {
+				throw new COMException(exTime.GetType().FullName + "  " + this.Message);
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+			}
+
+		}
+
+		/// <summary>
+		/// 
+		/// Ejecuta SQL Sencillo
+		/// 
+		/// </summary>
+		public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
+		{
+			try {
+				// Communication and timeout failures get one reconnect and a retry, but an error
+				// from that retry is not converted.
+				var arg_pDataIN_1 = (object[])pDataIN;
+				object[] arg_pDataOUT_2;
+				int marathonResult = this.com.EjecutarSQL(arg_pDataIN_1, out arg_pDataOUT_2, out pStError);
+				pDataOUT = arg_pDataOUT_2;
+				return marathonResult;
+			} catch (System.ServiceModel.FaultException exFault) {
+				throw new COMException(exFault.Message);
+			} catch (System.ServiceModel.CommunicationException exComm) {
+				this.InicializaServer();
+				// The input is cast again for the retry. The first cast succeeded, so this one
+				// cannot fail differently.
+				var arg_pDataIN_3 = (object[])pDataIN;
+				object[] arg_pDataOUT_4;
+				int marathonResult1 = this.com.EjecutarSQL(arg_pDataIN_3, out arg_pDataOUT_4, out pStError);
+				pDataOUT = arg_pDataOUT_4;
+				return marathonResult1;
+			} catch (System.TimeoutException exTime) {
+				this.InicializaServer();
+				var arg_pDataIN_5 = (object[])pDataIN;
+				object[] arg_pDataOUT_6;
+				int marathonResult2 = this.com.EjecutarSQL(arg_pDataIN_5, out arg_pDataOUT_6, out pStError);
+				pDataOUT = arg_pDataOUT_6;
+				return marathonResult2;
+			} catch (System.Exception ex) {
+				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
+			}
+
+		}
+
+		private void OnChannelFaulted(object sender, EventArgs e)
+		{
+		}
+
+		public void Dispose()
+		{
+			if ((this.com != null)) {
+				// A faulted WCF channel throws on Close, so it must be aborted. Any other state is
+				// closed in the normal way.
+				if (((IClientChannel)this.com).State == System.ServiceModel.CommunicationState.Faulted) {
+					((IClientChannel)this.com).Abort();
+				} else {
+					((IClientChannel)this.com).Close();
+				}
+			}
+		}
+
+	}
+
+}
