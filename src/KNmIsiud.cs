@@ -36,7 +36,7 @@ namespace KNmIsiudBD
 		/// <summary>
 		/// Rebuilds the channel from the last Set_Appserver values and replays the last
 		/// ProgramLogin input. Both must have been called before, or the replay works from null
-		/// values. Only a login result of 1 raises an error, with the server's text.
+		/// values. Only a login result of 1 raises an error, with the server's or the failure's text.
 		/// </summary>
 		private void InicializaServer()
 		{
@@ -51,7 +51,10 @@ namespace KNmIsiudBD
 			this.g_valueB = valueB;
 
 			// Each call replaces the channel used by every later request, and the session starts
-			// anew under SessionMode.Required.
+			// anew under SessionMode.Required. The previous channel, often faulted, is aborted.
+			if ((this.com != null)) {
+				((IClientChannel)this.com).Abort();
+			}
 			this.com = new ServiceWrapper<IAppServerWcf>(valueA, valueB).Channel;
 		}
 
@@ -295,16 +298,16 @@ namespace KNmIsiudBD
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
-				// Communication and timeout failures come back as result 0 with the message
-				// instead of an exception. InicializaServer tests only for 1, so a failed replay
-				// still lets the retry go ahead.
+				// Communication and timeout failures come back as result 1, a refusal, with the
+				// message instead of an exception, so InicializaServer raises it and a failed
+				// replay stops the retry.
 				p_data_out = (int)0;
 				p_txtError = exComm.Message;
-				return 0;
+				return 1;
 			} catch (System.TimeoutException exTime) {
 				p_data_out = (int)0;
 				p_txtError = exTime.Message;
-				return 0;
+				return 1;
 			} catch (System.Exception ex) {
 				throw new COMException(ex.Message);
 			}

@@ -14,6 +14,8 @@ namespace KactusDiscovery
 			var factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
 				new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/KNmIsiudWCF"));
 			this.Channel = factory.CreateChannel();
+			// The factory serves this one channel, so it is released once the channel closes or aborts.
+			((ICommunicationObject)this.Channel).Closed += delegate { factory.Abort(); };
 		}
 	}
 }
