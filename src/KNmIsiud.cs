@@ -65,35 +65,35 @@ namespace KNmIsiudBD
 		/// </summary>
 		public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
 		{
-			object marathonResult;
+			object result;
 			try {
 				// A CommunicationException or TimeoutException gets one reconnect and one retry.
 				// Anything the retry throws reaches the caller without conversion to COMException.
-				marathonResult = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				// A null result becomes DBNull, so the COM caller receives a Null variant.
-				if (((marathonResult == null))) {
+				if (((result == null))) {
 					return System.DBNull.Value;
 				} else {
-					return (marathonResult);
+					return (result);
 				}
 
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
 				this.InicializaServer();
-				marathonResult = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (((marathonResult == null))) {
+				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				if (((result == null))) {
 					return System.DBNull.Value;
 				} else {
-					return (marathonResult);
+					return (result);
 				}
 			} catch (System.TimeoutException exTime) {
 				this.InicializaServer();
-				marathonResult = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (((marathonResult == null))) {
+				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
+				if (((result == null))) {
 					return System.DBNull.Value;
 				} else {
-					return (marathonResult);
+					return (result);
 				}
 			} catch (System.Exception ex) {
 				// The type name and the message are joined with no space, for example
@@ -127,25 +127,25 @@ namespace KNmIsiudBD
 				arrayParams[0] = Params;
 			}
 
-			object marathonResult;
+			object result;
 			try {
-				marathonResult = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
+				result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
 				// Params is reset to "" on every success path. Whatever the service wrote back
 				// into arrayParams is not returned to the caller.
 				Params = "";
-				return (marathonResult);
+				return (result);
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
 				this.InicializaServer();
-				marathonResult = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
+				result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
 				Params = "";
-				return (marathonResult);
+				return (result);
 			} catch (System.TimeoutException exTime) {
 				this.InicializaServer();
-				marathonResult = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
+				result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
 				Params = "";
-				return (marathonResult);
+				return (result);
 			} catch (System.Exception ex) {
 				throw new COMException(ex.GetType().FullName + ex.Message);
 			}
@@ -292,9 +292,9 @@ namespace KNmIsiudBD
 				this.g_data_in = p_data_in;
 				var arg_pData_in_1 = (object[])p_data_in;
 				object[] arg_pData_out_2;
-				int marathonResult = this.com.ProgramLogin(arg_pData_in_1, out arg_pData_out_2, out p_txtError);
+				int result = this.com.ProgramLogin(arg_pData_in_1, out arg_pData_out_2, out p_txtError);
 				p_data_out = arg_pData_out_2;
-				return marathonResult;
+				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -331,9 +331,9 @@ namespace KNmIsiudBD
 
 			try {
 				object[] arg_pDataOUT_1;
-				int marathonResult = this.com.Generic(arrDataIN, out arg_pDataOUT_1);
+				int result = this.com.Generic(arrDataIN, out arg_pDataOUT_1);
 				pDataOUT = arg_pDataOUT_1;
-				return marathonResult;
+				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -357,8 +357,8 @@ namespace KNmIsiudBD
 		{
 			//Desde esta capa se prepara para llamar el produccion del WCF
 			try {
-				System.DateTime marathonResult = this.com.BuscarFechaServidor();
-				return marathonResult;
+				System.DateTime result = this.com.BuscarFechaServidor();
+				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -428,8 +428,8 @@ namespace KNmIsiudBD
 			// cast exception's type name.
 			try {
 				var arg_pDataIN_1 = (object[])pDataIN;
-				int marathonResult = this.com.GenerarRMT(arg_pDataIN_1);
-				return marathonResult;
+				int result = this.com.GenerarRMT(arg_pDataIN_1);
+				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -477,9 +477,9 @@ namespace KNmIsiudBD
 				// from that retry is not converted.
 				var arg_pDataIN_1 = (object[])pDataIN;
 				object[] arg_pDataOUT_2;
-				int marathonResult = this.com.EjecutarSQL(arg_pDataIN_1, out arg_pDataOUT_2, out pStError);
+				int result = this.com.EjecutarSQL(arg_pDataIN_1, out arg_pDataOUT_2, out pStError);
 				pDataOUT = arg_pDataOUT_2;
-				return marathonResult;
+				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -488,16 +488,16 @@ namespace KNmIsiudBD
 				// cannot fail differently.
 				var arg_pDataIN_3 = (object[])pDataIN;
 				object[] arg_pDataOUT_4;
-				int marathonResult1 = this.com.EjecutarSQL(arg_pDataIN_3, out arg_pDataOUT_4, out pStError);
+				int result = this.com.EjecutarSQL(arg_pDataIN_3, out arg_pDataOUT_4, out pStError);
 				pDataOUT = arg_pDataOUT_4;
-				return marathonResult1;
+				return result;
 			} catch (System.TimeoutException exTime) {
 				this.InicializaServer();
 				var arg_pDataIN_5 = (object[])pDataIN;
 				object[] arg_pDataOUT_6;
-				int marathonResult2 = this.com.EjecutarSQL(arg_pDataIN_5, out arg_pDataOUT_6, out pStError);
+				int result = this.com.EjecutarSQL(arg_pDataIN_5, out arg_pDataOUT_6, out pStError);
 				pDataOUT = arg_pDataOUT_6;
-				return marathonResult2;
+				return result;
 			} catch (System.Exception ex) {
 				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
 			}
