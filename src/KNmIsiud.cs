@@ -290,10 +290,9 @@ namespace KNmIsiudBD
 				// Stored before the cast so InicializaServer can replay this exact login after a
 				// reconnect. It is kept even when the cast below fails.
 				this.g_data_in = p_data_in;
-				var arg_pData_in_1 = (object[])p_data_in;
-				object[] arg_pData_out_2;
-				int result = this.com.ProgramLogin(arg_pData_in_1, out arg_pData_out_2, out p_txtError);
-				p_data_out = arg_pData_out_2;
+				object[] arrDataOUT;
+				int result = this.com.ProgramLogin((object[])p_data_in, out arrDataOUT, out p_txtError);
+				p_data_out = arrDataOUT;
 				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
@@ -301,11 +300,11 @@ namespace KNmIsiudBD
 				// Communication and timeout failures come back as result 1, a refusal, with the
 				// message instead of an exception, so InicializaServer raises it and a failed
 				// replay stops the retry.
-				p_data_out = (int)0;
+				p_data_out = 0;
 				p_txtError = exComm.Message;
 				return 1;
 			} catch (System.TimeoutException exTime) {
-				p_data_out = (int)0;
+				p_data_out = 0;
 				p_txtError = exTime.Message;
 				return 1;
 			} catch (System.Exception ex) {
@@ -330,9 +329,9 @@ namespace KNmIsiudBD
 			}
 
 			try {
-				object[] arg_pDataOUT_1;
-				int result = this.com.Generic(arrDataIN, out arg_pDataOUT_1);
-				pDataOUT = arg_pDataOUT_1;
+				object[] arrDataOUT;
+				int result = this.com.Generic(arrDataIN, out arrDataOUT);
+				pDataOUT = arrDataOUT;
 				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
@@ -357,8 +356,7 @@ namespace KNmIsiudBD
 		{
 			//Desde esta capa se prepara para llamar el produccion del WCF
 			try {
-				System.DateTime result = this.com.BuscarFechaServidor();
-				return result;
+				return this.com.BuscarFechaServidor();
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -399,10 +397,9 @@ namespace KNmIsiudBD
 		public void BuscarPathProgramaArreglo(object pArrPrograma, string pStParams, string pStTipUsua, string pStCodUsua, out object pDataOUT)
 		{
 			try {
-				var arg_pArrPrograma_1 = (object[])pArrPrograma;
-				object[] arg_pDataOUT_2;
-				this.com.BuscarPathProgramaArreglo(arg_pArrPrograma_1, pStParams, pStTipUsua, pStCodUsua, out arg_pDataOUT_2);
-				pDataOUT = arg_pDataOUT_2;
+				object[] arrDataOUT;
+				this.com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out arrDataOUT);
+				pDataOUT = arrDataOUT;
 
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
@@ -427,9 +424,7 @@ namespace KNmIsiudBD
 			// The input must be an object[]. A bad type is reported as a COMException carrying the
 			// cast exception's type name.
 			try {
-				var arg_pDataIN_1 = (object[])pDataIN;
-				int result = this.com.GenerarRMT(arg_pDataIN_1);
-				return result;
+				return this.com.GenerarRMT((object[])pDataIN);
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -451,8 +446,7 @@ namespace KNmIsiudBD
 		public void AsignaEmpresa(object pDataIN)
 		{
 			try {
-				var arg_pDataIN_1 = (object[])pDataIN;
-				this.com.AsignaEmpresa(arg_pDataIN_1);
+				this.com.AsignaEmpresa((object[])pDataIN);
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
 			} catch (System.ServiceModel.CommunicationException exComm) {
@@ -475,10 +469,9 @@ namespace KNmIsiudBD
 			try {
 				// Communication and timeout failures get one reconnect and a retry, but an error
 				// from that retry is not converted.
-				var arg_pDataIN_1 = (object[])pDataIN;
-				object[] arg_pDataOUT_2;
-				int result = this.com.EjecutarSQL(arg_pDataIN_1, out arg_pDataOUT_2, out pStError);
-				pDataOUT = arg_pDataOUT_2;
+				object[] arrDataOUT;
+				int result = this.com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
+				pDataOUT = arrDataOUT;
 				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
@@ -486,17 +479,15 @@ namespace KNmIsiudBD
 				this.InicializaServer();
 				// The input is cast again for the retry. The first cast succeeded, so this one
 				// cannot fail differently.
-				var arg_pDataIN_3 = (object[])pDataIN;
-				object[] arg_pDataOUT_4;
-				int result = this.com.EjecutarSQL(arg_pDataIN_3, out arg_pDataOUT_4, out pStError);
-				pDataOUT = arg_pDataOUT_4;
+				object[] arrDataOUT;
+				int result = this.com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
+				pDataOUT = arrDataOUT;
 				return result;
 			} catch (System.TimeoutException exTime) {
 				this.InicializaServer();
-				var arg_pDataIN_5 = (object[])pDataIN;
-				object[] arg_pDataOUT_6;
-				int result = this.com.EjecutarSQL(arg_pDataIN_5, out arg_pDataOUT_6, out pStError);
-				pDataOUT = arg_pDataOUT_6;
+				object[] arrDataOUT;
+				int result = this.com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
+				pDataOUT = arrDataOUT;
 				return result;
 			} catch (System.Exception ex) {
 				throw new COMException(ex.GetType().FullName + "  " + ex.Message);
