@@ -14,7 +14,7 @@ namespace KNmIsiudBD
 		/// This must be called before any other member, since it creates the channel that they all
 		/// use.
 		/// </summary>
-		void Set_Appserver(string valueA, string valueB);
+		void Set_Appserver(string host, string port);
 
 		/// <summary>
 		/// The input is kept and replayed on reconnect. A return of 1 means the login was refused.

@@ -29,8 +29,8 @@ namespace KNmIsiudBD
 		object g_data_out;
 		string g_Txterror;
 
-		string g_valueA;
-		string g_valueB;
+		string g_host;
+		string g_port;
 
 
 		/// <summary>
@@ -40,22 +40,22 @@ namespace KNmIsiudBD
 		/// </summary>
 		private void InicializaServer()
 		{
-			this.Set_Appserver(this.g_valueA, this.g_valueB);
+			this.Set_Appserver(this.g_host, this.g_port);
 			if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1) {
 				throw new COMException(this.g_Txterror);
 			}
 		}
-		public void Set_Appserver(string valueA, string valueB)
+		public void Set_Appserver(string host, string port)
 		{
-			this.g_valueA = valueA;
-			this.g_valueB = valueB;
+			this.g_host = host;
+			this.g_port = port;
 
 			// Each call replaces the channel used by every later request, and the session starts
 			// anew under SessionMode.Required. The previous channel, often faulted, is aborted.
 			if ((this.com != null)) {
 				((IClientChannel)this.com).Abort();
 			}
-			this.com = new ServiceWrapper<IAppServerWcf>(valueA, valueB).Channel;
+			this.com = new ServiceWrapper<IAppServerWcf>(host, port).Channel;
 		}
 
 
