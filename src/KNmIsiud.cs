@@ -3,8 +3,6 @@ using System.Runtime.InteropServices;
 using System.ServiceModel;
 
 using KactusDiscovery;
-
-using KNmIsiudBD;
 using KNmIsiudBD.ServiceReference;
 
 namespace KNmIsiudBD
@@ -52,7 +50,7 @@ namespace KNmIsiudBD
 
 			// Each call replaces the channel used by every later request, and the session starts
 			// anew under SessionMode.Required. The previous channel, often faulted, is aborted.
-			if ((this.com != null)) {
+			if (this.com != null) {
 				((IClientChannel)this.com).Abort();
 			}
 			this.com = new ServiceWrapper<IAppServerWcf>(host, port).Channel;
@@ -71,7 +69,7 @@ namespace KNmIsiudBD
 				// Anything the retry throws reaches the caller without conversion to COMException.
 				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				// A null result becomes DBNull, so the COM caller receives a Null variant.
-				if (((result == null))) {
+				if (result == null) {
 					return System.DBNull.Value;
 				} else {
 					return (result);
@@ -82,7 +80,7 @@ namespace KNmIsiudBD
 			} catch (System.ServiceModel.CommunicationException exComm) {
 				this.InicializaServer();
 				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (((result == null))) {
+				if (result == null) {
 					return System.DBNull.Value;
 				} else {
 					return (result);
@@ -90,7 +88,7 @@ namespace KNmIsiudBD
 			} catch (System.TimeoutException exTime) {
 				this.InicializaServer();
 				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-				if (((result == null))) {
+				if (result == null) {
 					return System.DBNull.Value;
 				} else {
 					return (result);
@@ -321,7 +319,7 @@ namespace KNmIsiudBD
 		public int Generic(object pDataIN, out object pDataOUT)
 		{
 			object[] arrDataIN;
-			if ((pDataIN is DBNull)) {
+			if (pDataIN is DBNull) {
 				arrDataIN = new object[1];
 				arrDataIN[0] = "";
 			} else {
@@ -501,7 +499,7 @@ namespace KNmIsiudBD
 
 		public void Dispose()
 		{
-			if ((this.com != null)) {
+			if (this.com != null) {
 				// A faulted WCF channel throws on Close, so it must be aborted. Any other state is
 				// closed in the normal way.
 				if (((IClientChannel)this.com).State == System.ServiceModel.CommunicationState.Faulted) {
