@@ -77,7 +77,7 @@ namespace KNmIsiudBD
 
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
-			} catch (System.ServiceModel.CommunicationException exComm) {
+			} catch (System.ServiceModel.CommunicationException) {
 				this.InicializaServer();
 				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				if (result == null) {
@@ -85,7 +85,7 @@ namespace KNmIsiudBD
 				} else {
 					return (result);
 				}
-			} catch (System.TimeoutException exTime) {
+			} catch (System.TimeoutException) {
 				this.InicializaServer();
 				result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
 				if (result == null) {
@@ -134,12 +134,12 @@ namespace KNmIsiudBD
 				return (result);
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
-			} catch (System.ServiceModel.CommunicationException exComm) {
+			} catch (System.ServiceModel.CommunicationException) {
 				this.InicializaServer();
 				result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
 				Params = "";
 				return (result);
-			} catch (System.TimeoutException exTime) {
+			} catch (System.TimeoutException) {
 				this.InicializaServer();
 				result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref arrayParams, ref OwnerData);
 				Params = "";
@@ -172,7 +172,7 @@ namespace KNmIsiudBD
 
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
-			} catch (System.ServiceModel.CommunicationException exComm) {
+			} catch (System.ServiceModel.CommunicationException) {
 				this.InicializaServer();
 				// Only a communication failure is retried here. A timeout goes straight to the
 				// caller with the inactivity text.
@@ -198,7 +198,7 @@ namespace KNmIsiudBD
 
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
-			} catch (System.ServiceModel.CommunicationException exComm) {
+			} catch (System.ServiceModel.CommunicationException) {
 				this.InicializaServer();
 				return (this.com.AS_GetProviderNames());
 			} catch (System.TimeoutException exTime) {
@@ -220,7 +220,7 @@ namespace KNmIsiudBD
 
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
-			} catch (System.ServiceModel.CommunicationException exComm) {
+			} catch (System.ServiceModel.CommunicationException) {
 				this.InicializaServer();
 				return (this.com.AS_GetParams(ProviderName, ref OwnerData));
 			} catch (System.TimeoutException exTime) {
@@ -243,7 +243,7 @@ namespace KNmIsiudBD
 
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
-			} catch (System.ServiceModel.CommunicationException exComm) {
+			} catch (System.ServiceModel.CommunicationException) {
 				this.InicializaServer();
 				return (this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData));
 			} catch (System.TimeoutException exTime) {
@@ -473,7 +473,7 @@ namespace KNmIsiudBD
 				return result;
 			} catch (System.ServiceModel.FaultException exFault) {
 				throw new COMException(exFault.Message);
-			} catch (System.ServiceModel.CommunicationException exComm) {
+			} catch (System.ServiceModel.CommunicationException) {
 				this.InicializaServer();
 				// The input is cast again for the retry. The first cast succeeded, so this one
 				// cannot fail differently.
@@ -481,7 +481,7 @@ namespace KNmIsiudBD
 				int result = this.com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
 				pDataOUT = arrDataOUT;
 				return result;
-			} catch (System.TimeoutException exTime) {
+			} catch (System.TimeoutException) {
 				this.InicializaServer();
 				object[] arrDataOUT;
 				int result = this.com.EjecutarSQL((object[])pDataIN, out arrDataOUT, out pStError);
